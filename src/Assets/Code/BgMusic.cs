@@ -1,0 +1,17 @@
+using UnityEngine;
+
+public class BgMusic : MonoBehaviour {
+
+	void Start () {
+	
+	}
+
+	void Update () {
+	
+	}
+
+	void Awake()
+	{
+		DontDestroyOnLoad (this);
+	}
+}
