@@ -1,0 +1,12 @@
+public enum ObjectType
+{
+	Land,
+	Ice,
+	Stone,
+	Meteor,
+	Monster,
+	Cloud,
+	Bomb,
+	Transmit,
+	Transmit2
+}

@@ -1,0 +1,7 @@
+public enum LevelStatus
+{
+    non,
+    grade1,
+    grade2,
+    grade3
+}
