@@ -128,7 +128,7 @@ public class GiftManager : MonoBehaviour
 		for (int i = 0; i < GiftObject.transform.childCount; i++) {
 			GameObject.Destroy (GiftObject.transform.GetChild (i).gameObject);
 		}
-		int skillCount = 2;
+		int skillCount = 7;
 		for (int i = 0; i < 5; i++) {
 			if (GlobalValue.skillLock [i] == 0) {
 				skillCount = 2 + i;
@@ -157,6 +157,7 @@ public class GiftManager : MonoBehaviour
 			StartUI.instance.PowerCountAnimation (count, 2);
 		} else {
 			PlayerPrefs.SetInt ("skillCount" + (getToolIndex - 1).ToString (), count + PlayerPrefs.GetInt ("skillCount" + (getToolIndex - 1).ToString ()));
+			GlobalValue.skillCount [getToolIndex - 2] = PlayerPrefs.GetInt ("skillCount" + (getToolIndex - 1).ToString ());
 		}
 	}
 

@@ -31,7 +31,7 @@ public class LevelGameManager : MonoBehaviour {
 	void Start () {
 		if(GlobalValue.i_start){
 			if(PlayerPrefs.GetInt ("IsSignIn") == 0){
-				SignInObject.gameObject.SetActive(false);
+				SignInObject.gameObject.SetActive(true);
 			}else{
 				SignInObject.gameObject.SetActive(false);
 			}

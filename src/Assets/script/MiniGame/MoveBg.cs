@@ -47,14 +47,14 @@ public class MoveBg : MonoBehaviour {
 			GlobalValue.isNextLevel = false;
 			GlobalValue.i_want_level++;
 			LevelGameManager.instance.canSlide = false;
-			StartUI.instance.startGameUI.gameObject.SetActive(true);
-			StartLevelManager.instance.showCondition();
-			StartLevelManager.instance.LevelData();
 			if(GlobalValue.i_want_level > 89){
 				StartUI.instance.WaitingUI.gameObject.SetActive(true);
 				LevelGameManager.instance.canSlide = false;
 				WaitingManager.instance.showObject(1);
 			}else{
+				StartUI.instance.startGameUI.gameObject.SetActive(true);
+				StartLevelManager.instance.showCondition();
+				StartLevelManager.instance.LevelData();
 				StartUI.instance.showGamePlayUI();
 			}
 		}
