@@ -90,7 +90,7 @@ public class StartUI : MonoBehaviour
                 if( overTime < 0 )
                 {
                     GlobalValue.i_recoverPower_time = 0;
-                    GlobalValue.i_powerCount += 3;
+                    GlobalValue.i_powerCount = Math.Min(GlobalValue.i_powerCount + 3, 15);
                     PlayerPrefs.SetInt("powerCount", GlobalValue.i_powerCount);
                     powerCount.text = GlobalValue.i_powerCount.ToString();
                 }
