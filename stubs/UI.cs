@@ -39,7 +39,8 @@ namespace UnityEngine.UI
 		public enum Type { Simple, Sliced, Tiled, Filled }
 		[field: SerializeField] public Sprite sprite { get; set; }
 		[field: SerializeField] public Type type { get; set; }
-		[field: SerializeField] public float fillAmount { get; set; } = 1;
+		[SerializeField] float m_Fill = 1;
+		public float fillAmount { get => m_Fill; set => m_Fill = Mathf.Clamp01(value); }
 	}
 
 	public class Selectable : MonoBehaviour
