@@ -113,7 +113,8 @@ namespace UnityEngine
 						{
 							var t = g.transform;
 							var ls = t.lossyScale;
-							cs.Add((b, t.position + Vector3.Scale(b.offset, ls), Vector3.Scale(b.size, new Vector3(Math.Abs(ls.x), Math.Abs(ls.y), 1))));
+							var sz = Vector3.Scale(b.size, new Vector3(Math.Abs(ls.x), Math.Abs(ls.y), 1));
+							if (sz.x > 0 && sz.y > 0) cs.Add((b, t.position + Vector3.Scale(b.offset, ls), sz));
 						}
 			var seen = new HashSet<(int, int)>();
 			var enter = new List<(BoxCollider2D, BoxCollider2D)>();

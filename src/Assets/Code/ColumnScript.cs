@@ -41,7 +41,7 @@ public class ColumnScript : MonoBehaviour {
 					border.transform.SetParent (transform, false);
 					border.transform.localPosition = RowPosition (i);
 					border.tag = i == numberOfRows - 1 ? "StoneBoundary" : "Border";
-					border.AddComponent<BoxCollider2D> ().size = i == numberOfRows - 1 ? new Vector2 (1.0f, 1.2f) : new Vector2 (0.5f, 0.5f);
+					border.AddComponent<BoxCollider2D> ().size = new Vector2 (1.0f, i == numberOfRows - 1 ? 1.2f : 1.0f);
 				}
 				continue;
 			}
