@@ -85,7 +85,7 @@ namespace UnityEngine
 			Directory.CreateDirectory(Path.GetDirectoryName(Path.GetFullPath(Engine.PrefsFile)));
 			File.WriteAllLines(Engine.PrefsFile, d.Select(kv => (kv.Value is int ? "i" : kv.Value is float ? "f" : "s") + "\t" + Esc(kv.Key) + "\t" + Esc(Convert.ToString(kv.Value, CI))));
 		}
-		static void Set(string k, object v) { D[k] = v; Save(); }
+		static void Set(string k, object v) { if (D.TryGetValue(k, out var o) && o.Equals(v)) return; D[k] = v; Save(); }
 
 		public static void SetInt(string key, int v) => Set(key, v);
 		public static void SetFloat(string key, float v) => Set(key, v);

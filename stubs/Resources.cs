@@ -1,4 +1,4 @@
-// A plain stand-in of UnityEngine's Resources: JSON prefabs, text assets and placeholder sprites under Engine.ResourcesRoot, for running the scripts without Unity.
+// A plain stand-in of UnityEngine's Resources: JSON prefabs, .txt text assets and placeholder sprites under Engine.ResourcesRoot, for running the scripts without Unity.
 using System;
 using System.Collections.Generic;
 using System.Globalization;
@@ -26,9 +26,8 @@ namespace UnityEngine
 				var g = (GameObject)Cached("p:" + path, () => File.Exists(f + ".json") ? Prefab(path, f + ".json") : null);
 				if (g is { }) return any || type == typeof(GameObject) ? g : g.GetComponent(type);
 			}
-			if (any || type == typeof(TextAsset))
-				foreach (var e in new[] { ".txt", ".json", ".csv", ".xml", ".bytes" })
-					if (File.Exists(f + e)) return Cached("t:" + path, () => new TextAsset(File.ReadAllText(f + e)) { name = Path.GetFileName(path) });
+			if ((any || type == typeof(TextAsset)) && File.Exists(f + ".txt"))
+				return Cached("t:" + path, () => new TextAsset(File.ReadAllText(f + ".txt")) { name = Path.GetFileName(path) });
 			if ((any || type == typeof(Sprite)) && File.Exists(f + ".png"))
 				return Cached("s:" + path, () => new Sprite { name = Path.GetFileName(path) });
 			return null;
