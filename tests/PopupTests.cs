@@ -123,7 +123,10 @@ public class PopupTests
 		Assert.Contains("[SettingManager.musicClick] <musicOn>", s);
 		Assert.Equal((false, true), (sc.mainaudioSource.mute, sc.audioSource.mute));
 		Later(p);
-		s = p.Do("click StartUI.SettingClick", "wait 1", "show");
+		p.Do("click StartUI.SettingClick");
+		sc.StopPlaySound(SoundController.SOUND_TYPE.GAME_WIN); // asked of another sound, the click plays on
+		Assert.Equal((false, true), (sc.IsPlaying(SoundController.SOUND_TYPE.GAME_WIN), sc.IsPlaying(SoundController.SOUND_TYPE.CLICK)));
+		s = p.Do("wait 1", "show");
 		Assert.Matches("<musicOn>\n.*<soundOff>", s);
 		s = p.Do("click SettingManager.moreGameClick", "click SettingManager.FBLike", "click StartUI.RateClick", "wait 1", "show");
 		Assert.Contains("OpenURL: https://play.google.com/store/apps/dev?id=", s);
@@ -255,6 +258,12 @@ public class PopupTests
 		Assert.Contains("PowerWatchCount: 10/10\nPowerCDTime: Free\n[PowerManager.FreePower]\n", s);
 		Assert.Contains("StoreWatchCount: 10/10\nStoreCDTime: Free\n[StoreManager.FreeCoin]\n", s);
 		Assert.Equal((10, 10), (PlayerPrefs.GetInt("watchPowerVideoCount"), PlayerPrefs.GetInt("watchCoinVideoCount")));
+		Later(p, ("watchPowerVideoCount", 0), ("recoverWatchPower_time", Now - 2 * 86400 - 5), ("powerCount", 10), ("recoverPowerTime", Now + 300));
+		Assert.Equal(10, GlobalValue.watchPowerVideoCount); // two days past its 24 h: full at the start, the next 24 h counted from the last
+		Assert.InRange(long.Parse(PlayerPrefs.GetString("recoverWatchPower_time")) - Now, -6, -4);
+		Later(p, ("watchCoinVideoCount", 0), ("recoverWatchCoin_time", Now - 2 * 86400 - 5));
+		Assert.Equal(10, GlobalValue.watchCoinVideoCount);
+		Assert.InRange(long.Parse(PlayerPrefs.GetString("recoverWatchCoin_time")) - Now, -6, -4);
 	}
 
 	[Fact] // count downs: power +3 each 10 minutes up to 15, also while away; the gift again after 10 minutes

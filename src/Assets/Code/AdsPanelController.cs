@@ -37,6 +37,8 @@ public class AdsPanelController : MonoBehaviour {
 
 	private void OnEnable()
 	{
+		RemainTime = 15;
+		TimeText.text = "广告假装播放中还有" + RemainTime.ToString () + "秒结束";
 		img_BlackBg.MoveIn(GUIAnimSystem.eGUIMove.Self);
 	}
 }

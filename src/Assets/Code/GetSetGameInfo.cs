@@ -147,7 +147,7 @@ public class GetSetGameInfo : MonoBehaviour {
 				GlobalValue.i_powerCount = nowPower;
 			}
 
-			GlobalValue.i_recoverPower_time += (long)powerRecovers;
+			GlobalValue.i_recoverPower_time += (long)powerRecovers * GlobalValue.i_power_CD;
 			PlayerPrefs.SetString("recoverPowerTime",GlobalValue.i_recoverPower_time.ToString());
 			PlayerPrefs.SetInt ("powerCount", GlobalValue.i_powerCount);
 		}
@@ -157,14 +157,14 @@ public class GetSetGameInfo : MonoBehaviour {
 
 			if(recoverWatchPower > 0){
 
-				int powerRecovers = (int)Math.Floor(recoverPower / GlobalValue.i_Watch_CD);
+				int powerRecovers = (int)Math.Floor(recoverWatchPower / GlobalValue.i_Watch_CD);
 				int nowPower = GlobalValue.watchPowerVideoCount + powerRecovers;
 				
 				if(nowPower > 0 ){
 					GlobalValue.watchPowerVideoCount = 10;
 				}
 
-				GlobalValue.i_recoverWatchPower_time += (long)powerRecovers;
+				GlobalValue.i_recoverWatchPower_time += (long)powerRecovers * GlobalValue.i_Watch_CD;
 				PlayerPrefs.SetString("recoverWatchPower_time",GlobalValue.i_recoverWatchPower_time.ToString());
 				PlayerPrefs.SetInt ("watchPowerVideoCount", GlobalValue.watchPowerVideoCount);
 			}
@@ -173,14 +173,14 @@ public class GetSetGameInfo : MonoBehaviour {
 
 			if(recoverWatchCoin > 0){
 				
-				int powerRecovers = (int)Math.Floor(recoverPower / GlobalValue.i_Watch_CD);
+				int powerRecovers = (int)Math.Floor(recoverWatchCoin / GlobalValue.i_Watch_CD);
 				int nowPower = GlobalValue.watchCoinVideoCount + powerRecovers;
 				
 				if(nowPower > 0 ){
 					GlobalValue.watchCoinVideoCount = 10;
 				}
 				
-				GlobalValue.i_recoverWatchCoin_time += (long)powerRecovers;
+				GlobalValue.i_recoverWatchCoin_time += (long)powerRecovers * GlobalValue.i_Watch_CD;
 				PlayerPrefs.SetString("recoverWatchCoin_time",GlobalValue.i_recoverWatchCoin_time.ToString());
 				PlayerPrefs.SetInt ("watchCoinVideoCount", GlobalValue.watchCoinVideoCount);
 			}

@@ -65,52 +65,55 @@ public class SoundController : MonoBehaviour
 
     public bool IsPlaying(SOUND_TYPE soundType)
     {
+        AudioClip clip;
         switch (soundType)
         {
             case SOUND_TYPE.CLICK:
-                audioSource.clip = clickClip;
+                clip = clickClip;
                 break;
             case SOUND_TYPE.GAME_OVER:
-                audioSource.clip = gameoverClip;
+                clip = gameoverClip;
                 break;
             case SOUND_TYPE.GAME_WIN:
-                audioSource.clip = gamewinClip;
+                clip = gamewinClip;
                 break;
             case SOUND_TYPE.SOUND_TRACK:
-                audioSource.clip = soundtrackClip;
+                clip = soundtrackClip;
                 break;
 
             default:
-                audioSource.clip = clickClip;
+                clip = clickClip;
                 break;
         }
 
-        return audioSource.isPlaying;
+        return audioSource.isPlaying && audioSource.clip == clip;
     }
 
     public void StopPlaySound(SOUND_TYPE soundType)
     {
+        AudioClip clip;
         switch (soundType)
         {
             case SOUND_TYPE.CLICK:
-                audioSource.clip = clickClip;
+                clip = clickClip;
                 break;
             case SOUND_TYPE.GAME_OVER:
-                audioSource.clip = gameoverClip;
+                clip = gameoverClip;
                 break;
             case SOUND_TYPE.GAME_WIN:
-                audioSource.clip = gamewinClip;
+                clip = gamewinClip;
                 break;
             case SOUND_TYPE.SOUND_TRACK:
-                audioSource.clip = soundtrackClip;
+                clip = soundtrackClip;
                 break;
 
             default:
-                audioSource.clip = clickClip;
+                clip = clickClip;
                 break;
         }
 
-        audioSource.Stop();
+        if (audioSource.clip == clip)
+            audioSource.Stop();
     }
 
     public void MuteBgMusic(bool muteStatus)
