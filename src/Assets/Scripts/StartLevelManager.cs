@@ -42,7 +42,7 @@ public class StartLevelManager : MonoBehaviour
 
 	public void LevelData ()
 	{
-		levelText.text = LocalizationService.Instance.GetTextByKey_1 ("10005", GlobalValue.i_want_level.ToString ());
+		levelText.text = LocalizationService.Instance.GetTextByKey ("10005", GlobalValue.i_want_level.ToString ());
 	}
 
 	public void showCondition ()

@@ -33,11 +33,6 @@ public class LocalizationService : MonoSingleton<LocalizationService>
 		return string.Format(GetTextByKey(key), arg);
 	}
 
-	public string GetTextByKey_1(string key, string arg)
-	{
-		return GetTextByKey(key, arg);
-	}
-
 	public string GetTextByKeyWithLocalize(string key, string language)
 	{
 		string[] cells;

@@ -26,7 +26,7 @@ public class PassManager : MonoBehaviour {
 	}
 	void Start () {
 
-        LevelText.text=MonoSingleton<LocalizationService>.Instance.GetTextByKey_1("10005", GlobalValue.i_want_level.ToString());
+        LevelText.text=MonoSingleton<LocalizationService>.Instance.GetTextByKey("10005", GlobalValue.i_want_level.ToString());
         GuideBtn();
 	}
 	void Update () {

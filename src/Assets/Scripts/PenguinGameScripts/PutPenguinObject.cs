@@ -177,7 +177,7 @@ public class PutPenguinObject : MonoBehaviour {
         }
         tempText.text = score.ToString();
         getScore += score;
-        UIManager.instance.ScoreScore.text = MonoSingleton<LocalizationService>.Instance.GetTextByKey_1("10013", getScore.ToString());
+        UIManager.instance.ScoreScore.text = MonoSingleton<LocalizationService>.Instance.GetTextByKey("10013", getScore.ToString());
         UIManager.instance.GetScoreStarProcess(getScore);
 
         tempText.transform.SetParent(transform.parent,false);
