@@ -63,8 +63,8 @@ public class BuySkillManager : MonoBehaviour {
 			temp = "skillName5";
 			costText.text = "7";
 		}
-		skillName.text = string.Format("{0}", MonoSingleton<LocalizationService>.Instance.GetTextByKeyWithLocalize(temp.ToString(),
-		                                                                                                            MonoSingleton<LocalizationService>.Instance.Localization));
+		skillName.text = MonoSingleton<LocalizationService>.Instance.GetTextByKeyWithLocalize(temp,
+		                                                                                                            MonoSingleton<LocalizationService>.Instance.Localization);
 	}
 
 	public void showObject(int type){

@@ -478,7 +478,7 @@ public class UIManager : MonoBehaviour
         if (GlobalValue.skillCount[0] > 0)
         {
             GameManager.instance.SkillBg.gameObject.SetActive(true);
-            GameManager.instance.skillExplain.text = string.Format("{0}", LocalizationService.Instance.GetTextByKeyWithLocalize("skill1", LocalizationService.Instance.Localization));
+            GameManager.instance.skillExplain.text = LocalizationService.Instance.GetTextByKeyWithLocalize("skill1", LocalizationService.Instance.Localization);
             useSkill = true;
             deleteOneRoad = true;
             removeSkillGuide(0);
@@ -496,7 +496,7 @@ public class UIManager : MonoBehaviour
         if (GlobalValue.skillCount[1] > 0)
         {
             GameManager.instance.SkillBg.gameObject.SetActive(true);
-            GameManager.instance.skillExplain.text = string.Format("{0}", LocalizationService.Instance.GetTextByKeyWithLocalize("skill2", LocalizationService.Instance.Localization));
+            GameManager.instance.skillExplain.text = LocalizationService.Instance.GetTextByKeyWithLocalize("skill2", LocalizationService.Instance.Localization);
             useSkill = true;
             deleteSameRoad = true;
             removeSkillGuide(1);
@@ -514,7 +514,7 @@ public class UIManager : MonoBehaviour
         if (GlobalValue.skillCount[2] > 0)
         {
             GameManager.instance.SkillBg.gameObject.SetActive(true);
-            GameManager.instance.skillExplain.text = string.Format("{0}", LocalizationService.Instance.GetTextByKeyWithLocalize("skill3", LocalizationService.Instance.Localization));
+            GameManager.instance.skillExplain.text = LocalizationService.Instance.GetTextByKeyWithLocalize("skill3", LocalizationService.Instance.Localization);
             useSkill = true;
             changeRoadDirection = true;
             removeSkillGuide(2);
@@ -532,7 +532,7 @@ public class UIManager : MonoBehaviour
         if (GlobalValue.skillCount[3] > 0)
         {
             GameManager.instance.SkillBg.gameObject.SetActive(true);
-            GameManager.instance.skillExplain.text = string.Format("{0}", LocalizationService.Instance.GetTextByKeyWithLocalize("skill4", LocalizationService.Instance.Localization));
+            GameManager.instance.skillExplain.text = LocalizationService.Instance.GetTextByKeyWithLocalize("skill4", LocalizationService.Instance.Localization);
             useSkill = true;
             deleteOneLineRoad = true;
             removeSkillGuide(3);
@@ -550,7 +550,7 @@ public class UIManager : MonoBehaviour
         if (GlobalValue.skillCount[4] > 0)
         {
             GameManager.instance.SkillBg.gameObject.SetActive(true);
-            GameManager.instance.skillExplain.text = string.Format("{0}", LocalizationService.Instance.GetTextByKeyWithLocalize("skill5", LocalizationService.Instance.Localization));
+            GameManager.instance.skillExplain.text = LocalizationService.Instance.GetTextByKeyWithLocalize("skill5", LocalizationService.Instance.Localization);
             useSkill = true;
             deleteborderRoad = true;
             removeSkillGuide(4);
