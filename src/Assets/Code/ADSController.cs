@@ -34,7 +34,7 @@ public class ADSController : MonoBehaviour {
 
 	public void ShowVideoAds (AdsType type) {
 		showType = type;
-		panel = (GameObject)Instantiate (AdsPanel);
+		panel = Instantiate (AdsPanel);
 	}
 
 	void Update () {

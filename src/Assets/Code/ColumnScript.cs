@@ -67,7 +67,7 @@ public class ColumnScript : MonoBehaviour {
 	}
 
 	GameObject NewCell (GameObject prefab, int row) {
-		GameObject obj = (GameObject)Instantiate (prefab);
+		GameObject obj = Instantiate (prefab);
 		obj.transform.SetParent (transform, false);
 		obj.transform.localPosition = RowPosition (row);
 		return obj;

@@ -147,7 +147,7 @@ public class GetSetGameInfo : MonoBehaviour {
 				GlobalValue.i_powerCount = nowPower;
 			}
 
-			GlobalValue.i_recoverPower_time += (long)powerRecovers * GlobalValue.i_power_CD;
+			GlobalValue.i_recoverPower_time += powerRecovers * GlobalValue.i_power_CD;
 			PlayerPrefs.SetString("recoverPowerTime",GlobalValue.i_recoverPower_time.ToString());
 			PlayerPrefs.SetInt ("powerCount", GlobalValue.i_powerCount);
 		}
@@ -164,7 +164,7 @@ public class GetSetGameInfo : MonoBehaviour {
 					GlobalValue.watchPowerVideoCount = 10;
 				}
 
-				GlobalValue.i_recoverWatchPower_time += (long)powerRecovers * GlobalValue.i_Watch_CD;
+				GlobalValue.i_recoverWatchPower_time += powerRecovers * GlobalValue.i_Watch_CD;
 				PlayerPrefs.SetString("recoverWatchPower_time",GlobalValue.i_recoverWatchPower_time.ToString());
 				PlayerPrefs.SetInt ("watchPowerVideoCount", GlobalValue.watchPowerVideoCount);
 			}
@@ -180,7 +180,7 @@ public class GetSetGameInfo : MonoBehaviour {
 					GlobalValue.watchCoinVideoCount = 10;
 				}
 				
-				GlobalValue.i_recoverWatchCoin_time += (long)powerRecovers * GlobalValue.i_Watch_CD;
+				GlobalValue.i_recoverWatchCoin_time += powerRecovers * GlobalValue.i_Watch_CD;
 				PlayerPrefs.SetString("recoverWatchCoin_time",GlobalValue.i_recoverWatchCoin_time.ToString());
 				PlayerPrefs.SetInt ("watchCoinVideoCount", GlobalValue.watchCoinVideoCount);
 			}

@@ -137,7 +137,7 @@ public class GiftManager : MonoBehaviour
 		}
 		getToolIndex = UnityEngine.Random.Range (0, skillCount);
 
-		temp = (GameObject)GameObject.Instantiate (awardList [getToolIndex]);
+		temp = GameObject.Instantiate (awardList [getToolIndex]);
 		temp.transform.SetParent (GiftObject.transform, false);
 		temp.transform.localPosition = new Vector3 (0f, 0f, 0f);
 

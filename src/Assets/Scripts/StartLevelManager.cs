@@ -47,8 +47,8 @@ public class StartLevelManager : MonoBehaviour
 
 	public void showCondition ()
 	{
-		GameObject myNode = (GameObject)Resources.Load ("LevelPrefab/chapter1/OneLevel" + GlobalValue.i_want_level, typeof(GameObject)) as GameObject;
-		GameObject temp = (GameObject)GameObject.Instantiate (myNode);
+		GameObject myNode = Resources.Load ("LevelPrefab/chapter1/OneLevel" + GlobalValue.i_want_level, typeof(GameObject)) as GameObject;
+		GameObject temp = GameObject.Instantiate (myNode);
 		temp.transform.SetParent (LevelObject.transform, false);
 
 		ArrayList conditionList = new ArrayList ();
@@ -56,8 +56,8 @@ public class StartLevelManager : MonoBehaviour
 		int count = 0;
 		for (int i = 0; i < LevelStructure.instance.passRestrict.Length; i++) {
 			if (LevelStructure.instance.passRestrict [i] > 0) {
-				GameObject condition_Prefab = (GameObject)Resources.Load ("LevelPrefab/ConditionObject", typeof(GameObject)) as GameObject;
-				GameObject condition_Object = (GameObject)GameObject.Instantiate (condition_Prefab);
+				GameObject condition_Prefab = Resources.Load ("LevelPrefab/ConditionObject", typeof(GameObject)) as GameObject;
+				GameObject condition_Object = GameObject.Instantiate (condition_Prefab);
 				condition_Object.transform.SetParent (conditionObjectList.transform, false);
 				condition_Object.transform.localScale = new Vector3 (0.8f, 0.8f, 1f);
 				conditionList.Add (condition_Object);
@@ -65,25 +65,25 @@ public class StartLevelManager : MonoBehaviour
 				ConditionManager.instance.conditionCount.text = LevelStructure.instance.passRestrict [i].ToString ();
 
 				if (i == 0) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Normal/empty" + roadType (), typeof(Sprite)) as Sprite;	
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Normal/empty" + roadType (), typeof(Sprite)) as Sprite;	
 				} else if (i == 1) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Normal/up" + roadType (), typeof(Sprite)) as Sprite;	
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Normal/up" + roadType (), typeof(Sprite)) as Sprite;	
 				} else if (i == 2) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Normal/left" + roadType (), typeof(Sprite)) as Sprite;	
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Normal/left" + roadType (), typeof(Sprite)) as Sprite;	
 				} else if (i == 3) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Normal/down" + roadType (), typeof(Sprite)) as Sprite;	
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Normal/down" + roadType (), typeof(Sprite)) as Sprite;	
 				} else if (i == 4) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Normal/right" + roadType (), typeof(Sprite)) as Sprite;	
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Normal/right" + roadType (), typeof(Sprite)) as Sprite;	
 				} else if (i == 5) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/roadBlock/fish", typeof(Sprite)) as Sprite;
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/roadBlock/fish", typeof(Sprite)) as Sprite;
 				} else if (i == 6) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Normal/iceDown", typeof(Sprite)) as Sprite;
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Normal/iceDown", typeof(Sprite)) as Sprite;
 				} else if (i == 7) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/roadBlock/stone", typeof(Sprite)) as Sprite;
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/roadBlock/stone", typeof(Sprite)) as Sprite;
 				} else if (i == 8) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/Jelly1", typeof(Sprite)) as Sprite;
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/Jelly1", typeof(Sprite)) as Sprite;
 				} else if (i == 9) {
-					ConditionManager.instance.conditionImage.sprite = (Sprite)Resources.Load ("Playing Objects/roadBlock/monster", typeof(Sprite)) as Sprite;
+					ConditionManager.instance.conditionImage.sprite = Resources.Load ("Playing Objects/roadBlock/monster", typeof(Sprite)) as Sprite;
 				}
 				count++;
 			} 

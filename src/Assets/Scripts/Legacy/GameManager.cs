@@ -78,7 +78,7 @@ public class GameManager : MonoBehaviour
 		if (step >= guideView.Length || guideView [step] == null) {
 			return;
 		}
-		GameObject obj = (GameObject)Instantiate (guideView [step]);
+		GameObject obj = Instantiate (guideView [step]);
 		obj.transform.SetParent (guideObject.transform, false);
 		if (step == 1 || step == 6) {
 			//手指指向中间一列最下面的方块

@@ -250,7 +250,7 @@ public class GameOperations : MonoBehaviour
 		
 		foreach (PlayingObject PlayingObj in arrBomb) {
 		PutPenguinObject.instance.delRoundRoad ((PlayingObject)ColumnManager.instance.gameColumns [PlayingObj.myColumnScript.columnIndex].playingObjectsScriptList [PlayingObj.indexInColumn]);
-			GameObject temp = (GameObject)Instantiate (GamePrefabs.instance.ExplosionParticles, Vector3.zero, Quaternion.identity);
+			GameObject temp = Instantiate (GamePrefabs.instance.ExplosionParticles, Vector3.zero, Quaternion.identity);
 			temp.transform.SetParent (PlayingObj.transform, false);
 			temp.transform.localScale = new Vector3 (1, 1, 1);
 			temp.transform.localPosition = new Vector3 (0, 0, 0);
@@ -317,7 +317,7 @@ public class GameOperations : MonoBehaviour
 			UIManager.instance.moveCounts.text = LevelStructure.instance.levelRounds.ToString ();
 			UIManager.instance.stepIsChange = true;
 			 
-			GameObject temp = (GameObject)Instantiate (GameManager.instance.ComboEffect);
+			GameObject temp = Instantiate (GameManager.instance.ComboEffect);
 			
 			temp.transform.SetParent (GameManager.instance.EffectObject.transform, false);
 			

@@ -179,7 +179,7 @@ public class PlayingObject : MonoBehaviour
 	void MeteorFly()
 	{
 		this.RoadSetActive(false);
-				GameObject temp = (GameObject)Instantiate(GameManager.instance.meterorFlyPrefab,this.gameObject.transform.localPosition,Quaternion.identity);
+				GameObject temp = Instantiate(GameManager.instance.meterorFlyPrefab,this.gameObject.transform.localPosition,Quaternion.identity);
 				temp.transform.SetParent(this.transform.parent, false);
 				Hashtable hash = new Hashtable(); //创建一个新的实例 
 				hash.Add("y",6);

@@ -125,7 +125,7 @@ public class SkillManager : MonoBehaviour
 
     private void ShowGuide()
     {
-        GameObject obj = Instantiate(GameManager.instance.skillGuideView[skillTag], Vector3.zero, Quaternion.identity) as GameObject;
+        GameObject obj = Instantiate(GameManager.instance.skillGuideView[skillTag], Vector3.zero, Quaternion.identity);
         obj.transform.SetParent(GameManager.instance.guideObject.transform, false);
         obj.transform.localScale = new Vector3(1, 1, 1);
     }

@@ -84,13 +84,13 @@ public class MoveBg : MonoBehaviour {
 
 	public void addSections1(int type) {
 		if(LevelObject.transform.Find("Section" + type + "(Clone)") == null){
-			GameObject section1 = (GameObject)Instantiate(Sections[type-1], Vector3.zero, Quaternion.identity);
+			GameObject section1 = Instantiate(Sections[type-1], Vector3.zero, Quaternion.identity);
 			section1.transform.SetParent(LevelObject.transform);
 			section1.transform.localScale = new Vector3(1, 1, 1);
 			section1.transform.localPosition = new Vector3(SectionsPosX[type-1], 0, 0);
 		}
 		if(LevelObject.transform.Find("Section" + (type-1) + "(Clone)") == null){
-			GameObject section2 = (GameObject)Instantiate(Sections[type-2], Vector3.zero, Quaternion.identity);
+			GameObject section2 = Instantiate(Sections[type-2], Vector3.zero, Quaternion.identity);
 			section2.transform.SetParent(LevelObject.transform);
 			section2.transform.localScale = new Vector3(1, 1, 1);
 			section2.transform.localPosition = new Vector3(SectionsPosX[type-2], 0, 0);
@@ -99,13 +99,13 @@ public class MoveBg : MonoBehaviour {
 
 	public void addSections2(int type) {
 		if(LevelObject.transform.Find("Section" + type + "(Clone)") == null){
-			GameObject section1 = (GameObject)Instantiate(Sections[type-1], Vector3.zero, Quaternion.identity);
+			GameObject section1 = Instantiate(Sections[type-1], Vector3.zero, Quaternion.identity);
 			section1.transform.SetParent(LevelObject.transform);
 			section1.transform.localScale = new Vector3(1, 1, 1);
 			section1.transform.localPosition = new Vector3(SectionsPosX[type-1], 0, 0);
 		}
 		if(LevelObject.transform.Find("Section" + (type+1) + "(Clone)") == null){
-			GameObject section2 = (GameObject)Instantiate(Sections[type], Vector3.zero, Quaternion.identity);
+			GameObject section2 = Instantiate(Sections[type], Vector3.zero, Quaternion.identity);
 			section2.transform.SetParent(LevelObject.transform);
 			section2.transform.localScale = new Vector3(1, 1, 1);
 			section2.transform.localPosition = new Vector3(SectionsPosX[type], 0, 0);
