@@ -27,7 +27,7 @@ public class PlayTests
 
 	static bool Shows(Play p, string s) => Until(p, () => p.Do("show").Contains(s));
 
-	[Fact] // 4 start: 3 power, the loading bar, the board, moves, score and conditions; the power popup when short
+	[Fact] // start: 3 power, the loading bar, the board, moves, score and conditions; the power popup when short
 	public void StartLevel()
 	{
 		using var p = new Play();
@@ -46,7 +46,7 @@ public class PlayTests
 			Assert.Contains(x, s);
 	}
 
-	[Fact] // 5 a tap costs a move; the run clears tiles along the arrows, scores, counts down, and the board refills
+	[Fact] // a tap costs a move; the run clears tiles along the arrows, scores, counts down, and the board refills
 	public void PlayRun()
 	{
 		using var p = Level(1);
@@ -60,7 +60,7 @@ public class PlayTests
 
 	static PlayingObject[] FindTiles() => ColumnManager.instance.gameColumns.SelectMany(c => c.playingObjectsScriptList.Cast<PlayingObject>()).Where(x => x).ToArray();
 
-	[Fact] // 6 win: bonus bombs for the moves left, +3 power, grade and max level saved, the pass screen, share, next level
+	[Fact] // win: bonus bombs for the moves left, +3 power, grade and max level saved, the pass screen, share, next level
 	public void Win()
 	{
 		using var p = Level(1);
@@ -84,7 +84,7 @@ public class PlayTests
 		Assert.Contains("[CommonLevel.OnClickLevel 1] <LevelCell> \"1\"\nStar <star3>", s);
 	}
 
-	[Fact] // 7 lose: the defeat screen, 5 moves for 6 coins (the store when short), replay for 3 power (the power popup when short), the map
+	[Fact] // lose: the defeat screen, 5 moves for 6 coins (the store when short), replay for 3 power (the power popup when short), the map
 	public void Lose()
 	{
 		using var p = Level(1);
@@ -115,7 +115,7 @@ public class PlayTests
 		Assert.Contains("scene LevelScene", s);
 	}
 
-	[Fact] // 8 skills: unlocked with a guide at levels 3, 6, 9, 20, 30; a use costs one; the buy popup (3-7 coins), the store when short
+	[Fact] // skills: unlocked with a guide at levels 3, 6, 9, 20, 30; a use costs one; the buy popup (3-7 coins), the store when short
 	public void Skills()
 	{
 		using var p = Level(3);
@@ -152,7 +152,7 @@ public class PlayTests
 		}
 	}
 
-	[Fact] // 15 the new-player guide over levels 1 and 2 and the map's gift
+	[Fact] // the new-player guide over levels 1 and 2 and the map's gift
 	public void Guide()
 	{
 		using var p = new Play();

@@ -32,7 +32,7 @@ public class PopupTests
 		return d17 + "10x98765432"[d17.Select((c, i) => (c - '0') * w[i]).Sum() % 11];
 	}
 
-	[Fact] // 9: the power popup sells 15 power for 12 coins and gives 3 for a video
+	[Fact] // the power popup sells 15 power for 12 coins and gives 3 for a video
 	public void PowerPopup()
 	{
 		using var p = Map();
@@ -46,7 +46,7 @@ public class PopupTests
 		Assert.Equal((9, 33), (PlayerPrefs.GetInt("watchPowerVideoCount"), PlayerPrefs.GetInt("powerCount")));
 	}
 
-	[Fact] // 10: the store gives 2 coins for a video; coin packs are bought through the billing stand-in
+	[Fact] // the store gives 2 coins for a video; coin packs are bought through the billing stand-in
 	public void CoinStore()
 	{
 		using var p = Map();
@@ -67,7 +67,7 @@ public class PopupTests
 		Assert.Equal(72, PlayerPrefs.GetInt("coinCount"));
 	}
 
-	[Fact] // 10: the TapTap store shows its own panel and "coming soon" for a second instead of buying
+	[Fact] // the TapTap store shows its own panel and "coming soon" for a second instead of buying
 	public void TapTapStore()
 	{
 		using var p = Map(true);
@@ -81,7 +81,7 @@ public class PopupTests
 		Assert.Equal(15, GlobalValue.coinCount);
 	}
 
-	[Fact] // 11: the gift gives 2-5 coins, 2-5 power or one unlocked skill, doubled for a video; then its count down
+	[Fact] // the gift gives 2-5 coins, 2-5 power or one unlocked skill, doubled for a video; then its count down
 	public void Gift()
 	{
 		using var p = Map();
@@ -109,7 +109,7 @@ public class PopupTests
 		Assert.Equal(3, seen.Count);
 	}
 
-	[Fact] // 12: settings switch music and sound (kept, muted), open the rate popup, more games and Facebook
+	[Fact] // settings switch music and sound (kept, muted), open the rate popup, more games and Facebook
 	public void Settings()
 	{
 		using var p = Map();
@@ -134,7 +134,7 @@ public class PopupTests
 		Assert.Contains("[RateManager.rateClick]", s);
 	}
 
-	[Fact] // 12: the language switch reaches the settings' name, "Free", "Full" and "Level N"
+	[Fact] // the language switch reaches the settings' name, "Free", "Full" and "Level N"
 	public void Languages()
 	{
 		using var p = Map();
@@ -155,7 +155,7 @@ public class PopupTests
 		}
 	}
 
-	[Fact] // 13: 3 or more stars open the store page and disable the rate button for good; fewer just close
+	[Fact] // 3 or more stars open the store page and disable the rate button for good; fewer just close
 	public void Rate()
 	{
 		using var p = Map();
@@ -175,7 +175,7 @@ public class PopupTests
 		Assert.Contains("[StartUI.RateClick] (disabled)", p.Do("click StartUI.SettingClick", "wait 1", "show"));
 	}
 
-	[Fact] // 13: back on the map the rate popup offers itself at max level 5, 10 and 15 until rated
+	[Fact] // back on the map the rate popup offers itself at max level 5, 10 and 15 until rated
 	public void RateOffered()
 	{
 		using var p = new Play();
@@ -191,7 +191,7 @@ public class PopupTests
 		}
 	}
 
-	[Fact] // 14: the real-name form shows each wrong field's error, saves the sign-in and is gone on later runs
+	[Fact] // the real-name form shows each wrong field's error, saves the sign-in and is gone on later runs
 	public void RealName()
 	{
 		using var p = Map();
@@ -208,7 +208,7 @@ public class PopupTests
 		Assert.DoesNotContain("RealName", p.Do("show"));
 	}
 
-	[Fact] // 14: ID card (region, date, age 1-120, check digit), name (2-6 Han) and phone (1[34578] + 9 digits)
+	[Fact] // ID card (region, date, age 1-120, check digit), name (2-6 Han) and phone (1[34578] + 9 digits)
 	public void IdChecks()
 	{
 		using var p = Map();
@@ -228,7 +228,7 @@ public class PopupTests
 		Assert.All(new[] { "12812345678", "16812345678", "1381234567", "138123456789", "23812345678", "1381234567a" }, n => Assert.False(RealNameController.IsMobilePhone(n)));
 	}
 
-	[Fact] // 17: the ad panel counts down its 15 seconds and closes; the next video starts afresh at 15
+	[Fact] // the ad panel counts down its 15 seconds and closes; the next video starts afresh at 15
 	public void AdPanel()
 	{
 		using var p = Map();
@@ -287,7 +287,7 @@ public class PopupTests
 		Assert.Contains("PowerCount: 15\nPowerRecover: Full\n", p.Do("show"));
 	}
 
-	[Fact] // 9: short of coins the power popup opens the store, whose close brings the power popup back; its close ends it
+	[Fact] // short of coins the power popup opens the store, whose close brings the power popup back; its close ends it
 	public void ShortPaths()
 	{
 		using var p = new Play();

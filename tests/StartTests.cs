@@ -11,7 +11,7 @@ public class StartTests
 	static void Due(long ago) => PlayerPrefs.SetString("recoverPowerTime", (Now - ago).ToString());
 	const string Title = "click LevelGameManager.startUIGameClick";
 
-	[Fact] // 1 Launch: starting state saved, title, its button brings in the bars, progress kept
+	[Fact] // Launch: starting state saved, title, its button brings in the bars, progress kept
 	public void Launch()
 	{
 		using var p = new Play();
@@ -37,7 +37,7 @@ public class StartTests
 		Assert.Contains("PowerCount: 15", p.Do("wait 1", "show"));
 	}
 
-	[Fact] // 1 Launch: power comes back 3 each 10 minutes, up to 15
+	[Fact] // Launch: power comes back 3 each 10 minutes, up to 15
 	public void PowerRecovers()
 	{
 		using var p = new Play();
@@ -51,7 +51,7 @@ public class StartTests
 		Assert.Contains("PowerCount: 9", p.Do("wait 1", "show"));
 	}
 
-	[Fact] // 2 World map: level states, penguin, drag scrolls sections, return
+	[Fact] // World map: level states, penguin, drag scrolls sections, return
 	public void WorldMap()
 	{
 		using var p = new Play();
@@ -75,7 +75,7 @@ public class StartTests
 		Assert.DoesNotContain("Level 31]", s);
 	}
 
-	[Fact] // 3 Level popup: conditions, close, coming soon, locked
+	[Fact] // Level popup: conditions, close, coming soon, locked
 	public void LevelPopup()
 	{
 		using var p = new Play();
@@ -95,7 +95,7 @@ public class StartTests
 		Assert.DoesNotContain("LevelText:", s);
 	}
 
-	[Fact] // 16 Sound: click sound, music across scenes, mute from launch
+	[Fact] // Sound: click sound, music across scenes, mute from launch
 	public void Sound()
 	{
 		using var p = new Play();
@@ -115,7 +115,7 @@ public class StartTests
 		Assert.True(sc.mainaudioSource.mute && sc.audioSource.mute);
 	}
 
-	[Fact] // 18 Social and sharing: sign-in, boards, share, promotion on the third opening, Escape
+	[Fact] // Social and sharing: sign-in, boards, share, promotion on the third opening, Escape
 	public void Social()
 	{
 		using var p = new Play();
