@@ -36,26 +36,26 @@ public class UIViewManager : MonoBehaviour
     }
 
     #region GameView UI
-    public void moveViewUpPos(GAui Object)
+    public void moveViewUpPos(GAui view)
     {
-        Object.m_MoveIn.BeginPos.y = 900;
-        Object.m_MoveIn.Position.y = 900;
-        Object.m_MoveOut.Position.y = 900;
-        Object.m_MoveOut.EndPos.y = 900;
+        view.m_MoveIn.BeginPos.y = 900;
+        view.m_MoveIn.Position.y = 900;
+        view.m_MoveOut.Position.y = 900;
+        view.m_MoveOut.EndPos.y = 900;
     }
 
-    public void moveViewDownPos(GAui Object)
+    public void moveViewDownPos(GAui view)
     {
-        Object.m_MoveIn.BeginPos.y = -900;
-        Object.m_MoveIn.Position.y = -900;
-        Object.m_MoveOut.Position.y = -900;
-        Object.m_MoveOut.EndPos.y = -900;
+        view.m_MoveIn.BeginPos.y = -900;
+        view.m_MoveIn.Position.y = -900;
+        view.m_MoveOut.Position.y = -900;
+        view.m_MoveOut.EndPos.y = -900;
     }
 
-    public void CloseGamePlayUI(GAui Object1, GAui Object2)
+    public void CloseGamePlayUI(GAui view, GAui background)
     {
-        Object1.MoveOut(GUIAnimSystem.eGUIMove.FromUIBottom);
-        Object2.Anim_Out_Fade();
+        view.MoveOut(GUIAnimSystem.eGUIMove.FromUIBottom);
+        background.Anim_Out_Fade();
     }
 
     public void StoreClick(int ViewType)
