@@ -66,11 +66,11 @@ public class PassManager : MonoBehaviour {
 	SettingUI.MoveIn(GUIAnimSystem.eGUIMove.SelfAndChildren);
 	SettingBg.Anim_In_Fade();
 	btnObject.MoveIn(GUIAnimSystem.eGUIMove.SelfAndChildren);
-	StartCoroutine(NextAnimal());
+	StartCoroutine(NextStarAnim());
 	Invoke("showLight",2.0f);
 	
 	}
-	IEnumerator NextAnimal()
+	IEnumerator NextStarAnim()
     {
         for (int i = 0; i < GlobalValue.i_current_grade; i++)
         {
@@ -89,7 +89,7 @@ public class PassManager : MonoBehaviour {
         }
 	}
 	
-	IEnumerator statAnimal(int i)
+	IEnumerator starAnim(int i)
     {
         yield return new WaitForSeconds(0.5f);
         Stars[i].MoveIn(GUIAnimSystem.eGUIMove.SelfAndChildren);
