@@ -198,6 +198,7 @@ public class UIManager : MonoBehaviour
     {
         GameManager.instance.SkillBg.gameObject.SetActive(false);
         useSkill = false;
+        changeRoadDirection = false;
         deleteOneLineRoad = false;
         deleteOneRoad = false;
         deleteborderRoad = false;
