@@ -106,7 +106,12 @@ public class BoardTests
 		Dir(4, (2, 3));
 		Skill(3, 2, 3);
 		Assert.Equal(1, At(2, 3).directionType);
+		GlobalValue.skillCount[2] = 1;
+		p.Do("click UIManager.Skill3", "click UIManager.CloseUseSkillBg"); // put back: the next skill is not a turn
+		for (int r = 1; r < R - 1; r++) Put(p, 5, r, ObjectType.Monster);
+		int score = Score;
 		Skill(4, 5, 3, Enumerable.Range(1, R - 2).Select(r => (5, r)).ToArray());
+		Assert.Equal(score, Score); // only land and ice score
 		Skill(5, 2, 4, Box(2, 4));
 		Need[1] = 99;
 		Dir(1);

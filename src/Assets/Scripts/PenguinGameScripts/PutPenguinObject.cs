@@ -163,6 +163,7 @@ public class PutPenguinObject : MonoBehaviour {
         Text scoreText = Resources.Load("LevelPrefab/ScoreText", typeof(Text)) as Text;//加载预制体
         Text tempText = Instantiate(scoreText);
 
+        score = 0;
         if (obj.objectType == ObjectType.Land)
         {
             score = 10 * runTime * (int)type / 10;
