@@ -64,10 +64,11 @@ public class PlayTests
 	public void Win()
 	{
 		using var p = Level(1);
+		LevelStructure.instance.levelRounds = 25;
 		p.Do("tap 3 6");
 		Assert.True(Shows(p, "BonusText: Bonus"));
 		Assert.True(Until(p, () => UIManager.instance.moveCounts.text == "0"));
-		Assert.True(Until(p, () => UnityEngine.Object.FindObjectsOfType<PlayingObject>().Count(x => x.objectType == ObjectType.Bomb) == 4));
+		Assert.True(Until(p, () => FindTiles().Count(x => x.objectType == ObjectType.Bomb) == 24));
 		Assert.True(Shows(p, "StarLight3 <star3>"));
 		Assert.DoesNotContain(FindTiles(), x => x.objectType == ObjectType.Bomb);
 		var s = p.Do("show");

@@ -370,7 +370,7 @@ public class GameOperations : MonoBehaviour
 				//然后重新产生新的随机数
 
 
-				GetDetermine (arrnum, tmp, minValue, maxValue, ra);
+				tmp = GetDetermine (arrnum, tmp, minValue, maxValue, ra);
 				//并重新比较
 			}
 		}
