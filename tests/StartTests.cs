@@ -73,6 +73,10 @@ public class StartTests
 		Assert.Equal(x, lo.localPosition.x, 1);
 		Assert.Contains("Level 1]", s);
 		Assert.DoesNotContain("Level 31]", s);
+		var near = lo.parent.Find("Near");
+		float gap = lo.localPosition.x - near.localPosition.x;
+		p.Do("drag -40000", "wait 3");
+		Assert.Equal(gap, lo.localPosition.x - near.localPosition.x, 1); // at the map's end the levels stay on their ground
 	}
 
 	[Fact] // Level popup: conditions, close, coming soon, locked

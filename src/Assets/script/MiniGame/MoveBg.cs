@@ -231,7 +231,8 @@ public class MoveBg : MonoBehaviour {
 		FarObject.transform.localPosition = new Vector3 (-8226.667f, 0, 0);
 		CloudObject.transform.localPosition = new Vector3 (-9597.777f, 0, 0);
 		MiddleObject.transform.localPosition = new Vector3 (-16453.334f, 0, 0);
-		NearObject.transform.localPosition = new Vector3 (-24680, PosY, 0);
+		NearObject.transform.localPosition = new Vector3 (-24680, 0, 0);
+		LevelObject.transform.localPosition = new Vector3 (root.GetComponent<RectTransform>().rect.width / 2 - 24680, PosY, 0);
 	}
 
 	void moveNowPos(float toPos){
