@@ -324,6 +324,13 @@ namespace UnityEngine
 			c.Next();
 			return c;
 		}
+		public Coroutine StartCoroutine(string methodName)
+		{
+			var c = StartCoroutine((IEnumerator)GetType().GetMethod(methodName, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic).Invoke(this, null));
+			if (c != null) c.method = methodName;
+			return c;
+		}
+		public void StopCoroutine(string methodName) => Engine.coroutines.ForEach(c => c.done |= ReferenceEquals(c.owner, this) && c.method == methodName);
 		public void StopCoroutine(IEnumerator routine) => Engine.coroutines.ForEach(c => c.done |= ReferenceEquals(c.owner, this) && c.routine == routine);
 		public void StopCoroutine(Coroutine c) { if (c != null) c.done = true; }
 		public void StopAllCoroutines() => Engine.coroutines.ForEach(c => c.done |= ReferenceEquals(c.owner, this));
@@ -342,6 +349,7 @@ namespace UnityEngine
 	{
 		internal MonoBehaviour owner;
 		internal IEnumerator routine;
+		internal string method;
 		internal bool done;
 		int frame;
 		double until;

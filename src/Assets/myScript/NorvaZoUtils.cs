@@ -36,9 +36,9 @@ public class NorvaZoUtils : MonoBehaviour
 			IAPController.Instance.Purchase (CONSUMABLE_PRODUCT_ID);
 		else 
 		{
-			StopCoroutine(FadeTextInAndOut());
+			StopCoroutine("FadeTextInAndOut");
 			
-			StartCoroutine(FadeTextInAndOut());
+			StartCoroutine("FadeTextInAndOut");
 		}
 	}
 
