@@ -107,8 +107,6 @@ public class SettingManager : MonoBehaviour
 
 	public void updateLanguage ()
 	{
-		SoundController.Instance.PlaySound (SoundController.SOUND_TYPE.CLICK);
-
 		languageText.text = LocalizationService.Instance.GetTextByKeyWithLocalize ("language", LocalizationService.Instance.Localization);
 	}
 
