@@ -124,6 +124,8 @@ public class IAPController : MonoBehaviour, IStoreListener
 
 	public void Purchase(string CONSUMABLE_PRODUCT_ID)                                               //购买操作
 	{
+		if (controller == null)                                                                      //商店未初始化
+			return;
 		if (CONSUMABLE_PRODUCT_ID == "coin10") {
 			controller.InitiatePurchase(identifier1);
 		}
@@ -156,6 +158,8 @@ public class IAPController : MonoBehaviour, IStoreListener
 
 	// Use this for initialization
 	void Start () {
+		if (controller != null)                                                                      //Awake已初始化
+			return;
 		var module = StandardPurchasingModule.Instance();                                                //初始化购买模块
 		var builder = ConfigurationBuilder.Instance(module);
 		builder.AddProduct(identifier1, ProductType.Consumable);                                        //定义存在的商品ID 和类别
