@@ -174,7 +174,7 @@ public class UIManager : MonoBehaviour
         {
             return "3";
         }
-        else if (GlobalValue.i_want_level > 90 && GlobalValue.i_want_level < 120)
+        else if (GlobalValue.i_want_level > 90 && GlobalValue.i_want_level < 121)
         {
             return "4";
         }
