@@ -118,11 +118,11 @@ public class GetSetGameInfo : MonoBehaviour {
 
 		if (GlobalValue.i_player_max_level < 31) {
 			tempChapter = 1;
-		}else if(GlobalValue.i_player_max_level > 29 && GlobalValue.i_player_max_level < 60){
+		}else if(GlobalValue.i_player_max_level > 30 && GlobalValue.i_player_max_level < 61){
 			tempChapter = 2;
-		}else if(GlobalValue.i_player_max_level > 59 && GlobalValue.i_player_max_level < 90){
+		}else if(GlobalValue.i_player_max_level > 60 && GlobalValue.i_player_max_level < 91){
 			tempChapter = 3;
-		}else if(GlobalValue.i_player_max_level > 89 && GlobalValue.i_player_max_level < 120){
+		}else if(GlobalValue.i_player_max_level > 90 && GlobalValue.i_player_max_level < 121){
 			tempChapter = 4;
 		}
 
