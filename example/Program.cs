@@ -12,8 +12,11 @@ public static class Program
 			else if (args[i] == "--screen" && i + 1 < args.Length)
 			{
 				var p = args[++i].Split('x');
-				w = int.Parse(p[0]);
-				h = int.Parse(p[1]);
+				if (p.Length != 2 || !int.TryParse(p[0], out w) || !int.TryParse(p[1], out h))
+				{
+					Console.Error.WriteLine("--screen takes WIDTHxHEIGHT, e.g. 640x960");
+					return 1;
+				}
 			}
 			else if (args[i] == "--taptap") taptap = true;
 		Player.Start(prefs, w, h, taptap);

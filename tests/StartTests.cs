@@ -14,6 +14,7 @@ public class StartTests
 	[Fact] // Launch: starting state saved, title, its button brings in the bars, progress kept
 	public void Launch()
 	{
+		Assert.Equal(1, Program.Main(new[] { "--screen", "640" })); // a bad size is reported, not thrown
 		using var p = new Play();
 		foreach (var k in new[] { "powerCount", "coinCount" }) Assert.Equal(15, PlayerPrefs.GetInt(k));
 		for (int i = 1; i <= 5; i++) Assert.Equal(1, PlayerPrefs.GetInt("skillCount" + i));
