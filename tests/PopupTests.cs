@@ -76,7 +76,7 @@ public class PopupTests
 		Assert.Contains("ComingText: Coming soon", s);
 		Assert.DoesNotContain("Purchase", s);
 		Assert.False(GameObject.Find("ScrollView"));
-		Assert.Contains("ComingText", p.Do("wait 0.6", "click StoreManager.buyCoin coin55", "wait 0.6", "show")); // a second second
+		Assert.Contains("ComingText", p.Do("wait 0.6", "click StoreManager.buyCoin coin55", "wait 0.6", "show")); // a second buy starts its second anew
 		s = p.Do("wait 0.5", "show");
 		Assert.DoesNotContain("ComingText", s);
 		Assert.Equal(15, GlobalValue.coinCount);
